@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Galmevan.BeeKit.CodeBaseAdaptation.XmlParsing;
 using Galmevan.BeeKit.CodeBaseAdaptation;
 
 namespace PlatformEditor

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Galmevan.BeeKit.CodeBaseAdaptation;
-using Galmevan.BeeKit.CodeBaseAdaptation.Elements;
 using Galmevan.BeeKit.CodeBaseAdaptation.Interfaces;
 using System.Globalization;
 

@@ -1,11 +1,8 @@
 using System;
 using System.Windows.Forms;
 
-using Galmevan.EmbeddedTools.CodeBaseAdaptation;
-using BeeKit;
+using Galmevan.BeeKit.CodeBaseAdaptation;
 
-using BeeKit.Project;
-using BeeKit.PluginScripting;
 
 
 namespace PlatformEditor

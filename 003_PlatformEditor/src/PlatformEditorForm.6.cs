@@ -14,7 +14,7 @@ namespace PlatformEditor
 	public partial class PlatformEditorForm : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// Cancel closes the dialog through DialogResult; OK only runs OK_Click.
+		/// OK and Cancel close the dialog through DialogResult; OK also runs OK_Click.
 		/// </summary>
 		private void InitializeComponent()
 		{
@@ -201,6 +201,7 @@ namespace PlatformEditor
 			// 
 			// OK
 			// 
+			this.OK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.OK.Dock = System.Windows.Forms.DockStyle.Right;
 			this.OK.Location = new System.Drawing.Point(825, 1);
 			this.OK.Name = "OK";

@@ -13,7 +13,6 @@ using Galmevan.BeeKit.CodeBaseAdaptation;
 using Galmevan.BeeKit.Helpers.Xml;
 #endregion // Galmevan namespaces
 
-using Galmevan.BeeKit.CodeBaseAdaptation.ValueProperty;
 #endregion //using
 
 namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors

@@ -1,0 +1,55 @@
+using System.Windows.Forms;
+using Galmevan.BeeKit.CodeBaseAdaptation;
+using PlatformEditor;
+using Xunit;
+
+namespace EditorTests
+{
+    public class PlatformEditorTests
+    {
+        private static string Value(ComponentBase component, string name)
+        {
+            return ((ValueProperty)component.GetProperty(name)).Value;
+        }
+
+        [Fact]
+        public void ExecuteWithOkSavesTheDialogValuesAndCancelChangesNothing()
+        {
+            ComponentBase component = Ui.Load("platform.xml");
+            Galmevan.BeeKit.Windows.Forms.Editors.IPropertyEditor editor = new PlatformEditorClass.PlatformEditor();
+            string before = component.Document.OuterXml;
+
+            Ui.Answer(() =>
+            {
+                PlatformEditorForm form = Ui.Shown<PlatformEditorForm>();
+                if (form == null) return false;
+                Ui.Get<ComboBox>(form, "comboBoxLedPin3").SelectedItem = "Pin 5";
+                Ui.Get<TextBox>(form, "textBoxEnablePowerAmplifier").Text = "PA_ON()";
+                Ui.Get<CheckBox>(form, "checkBoxExternalAntenna").Checked = false;
+                Ui.Get<Button>(form, "Cancel").PerformClick();
+                return true;
+            });
+            Assert.False(editor.Execute(component.GetProperty("plm:LED_PORT")));
+            Assert.Equal(before, component.Document.OuterXml);
+
+            Ui.Answer(() =>
+            {
+                PlatformEditorForm form = Ui.Shown<PlatformEditorForm>();
+                if (form == null) return false;
+                Ui.Get<ComboBox>(form, "comboBoxLedPin3").SelectedItem = "Pin 5";
+                Ui.Get<TextBox>(form, "textBoxEnablePowerAmplifier").Text = "PA_ON()";
+                Ui.Get<CheckBox>(form, "checkBoxExternalAntenna").Checked = false;
+                Ui.Get<Button>(form, "OK").PerformClick();
+                return true;
+            });
+            Ui.Messages.Clear();
+            bool ok = editor.Execute(component.GetProperty("plm:LED_PORT"));
+            Assert.Equal(new string[0], Ui.Messages);
+            Assert.True(ok);
+            Assert.Equal("32", Value(component, "plm:LED3_PIN"));
+            Assert.Equal("PA_ON()", Value(component, "plm:EnablePA"));
+            Assert.Equal("false", Value(component, "plm:UseExternalAntennaSwitch"));
+            Assert.Equal("PTDD", Value(component, "plm:LED_PORT"));
+        }
+    }
+}

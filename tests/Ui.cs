@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Galmevan.BeeKit.CodeBaseAdaptation;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EditorTests
+{
+    /// <summary>
+    /// Answers modal dialogs from inside a test: the steps run one after another on a UI timer
+    /// while the dialog's loop runs, each repeated until it returns true. Whatever is still open
+    /// after the time limit is closed and recorded in Messages, so no test hangs.
+    /// </summary>
+    internal static class Ui
+    {
+        public static ComponentBase Load(string file)
+        {
+            return new ComponentBase(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "codebase", file));
+        }
+
+        private static Timer timer;
+
+        public static void Answer(params Func<bool>[] steps)
+        {
+            if (timer != null)
+            {
+                timer.Dispose();
+            }
+            Queue<Func<bool>> queue = new Queue<Func<bool>>(steps);
+            DateTime limit = DateTime.Now.AddSeconds(20);
+            Timer current = timer = new Timer();
+            current.Interval = 50;
+            current.Tick += (sender, e) =>
+            {
+                if (DateTime.Now > limit)
+                {
+                    current.Dispose();
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+                    {
+                        Messages.Add("left open: " + (MessageText(form) ?? form.Text));
+                        form.Close();
+                    }
+                }
+                else if (queue.Count > 0 && queue.Peek()())
+                {
+                    queue.Dequeue();
+                }
+            };
+            current.Start();
+        }
+
+        public static T Shown<T>() where T : Form
+        {
+            return Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+        }
+
+        /// <summary>The texts of the message boxes answered so far.</summary>
+        public static readonly List<string> Messages = new List<string>();
+
+        /// <summary>A step that waits for a message box, records its text and closes it.</summary>
+        public static Func<bool> DismissMessage()
+        {
+            return () =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && MessageText(f) != null);
+                if (box == null) return false;
+                Messages.Add(MessageText(box));
+                box.Close();
+                return true;
+            };
+        }
+
+        /// <summary>The text of a message box (Mono's MessageBoxForm), or null for another form.</summary>
+        private static string MessageText(Form form)
+        {
+            FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+            return text == null ? null : (string)text.GetValue(form);
+        }
+
+        public static T Get<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+    }
+}
