@@ -82,6 +82,19 @@ namespace EditorTests
             return text == null ? null : (string)text.GetValue(form);
         }
 
+        /// <summary>A step that answers the open file dialog with this file and its Open or Save button.</summary>
+        public static Func<bool> AnswerFileDialog(string path)
+        {
+            return () =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
+                if (dialog == null) return false;
+                dialog.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                dialog.Controls.OfType<Button>().Single(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+                return true;
+            };
+        }
+
         public static T Get<T>(Control form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true).Single();
