@@ -202,21 +202,17 @@ namespace HexEditors
 		
 		/// <summary>
 		/// Rebuilds the separators of the stored value. When it has ",0" or "0x" at the current
-		/// output position, that text is appended, and once a flag is set it stays set. Example:
-		/// "0x12,0x34" is rebuilt as "0x12,0x34".
+		/// output position, that text is appended; each flag tells the current position only.
+		/// Example: "0x12,0x34" is rebuilt as "0x12,0x34", and "0x1AAA" as "0x1AAA".
 		/// </summary>
 		private void Format(ref string s1, string s2, ref bool b1, ref bool b2)
 		{			
-			if (s1.Length + 2 < s2.Length) {
-				b1 = s2.Substring(s1.Length,2) == ",0";
-			}
+			b1 = s1.Length + 2 < s2.Length && s2.Substring(s1.Length,2) == ",0";
 			if (b1) {
 				s1 = s1 + ",";
 			}
 			
-			if (s1.Length + 2 < s2.Length) {
-				b2 = s2.Substring(s1.Length,2) == "0x";
-			}
+			b2 = s1.Length + 2 < s2.Length && s2.Substring(s1.Length,2) == "0x";
 			if (b2) {
 				s1 = s1 + "0x";
 			}
@@ -274,6 +270,7 @@ namespace HexEditors
 			// 
 			// OK
 			// 
+			this.OK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.OK.Dock = System.Windows.Forms.DockStyle.Right;
 			this.OK.Location = new System.Drawing.Point(0, 0);
 			this.OK.Name = "OK";
