@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Galmevan.BeeKit.CodeBaseAdaptation;
 using Xunit;
@@ -23,7 +24,7 @@ namespace EditorTests
             return new ComponentBase(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "codebase", file));
         }
 
-        private static Timer timer;
+        private static System.Windows.Forms.Timer timer;
 
         public static void Answer(params Func<bool>[] steps)
         {
@@ -31,9 +32,10 @@ namespace EditorTests
             {
                 timer.Dispose();
             }
-            Queue<Func<bool>> queue = new Queue<Func<bool>>(steps);
+            int next = 0;
+            bool posted = false;
             DateTime limit = DateTime.Now.AddSeconds(20);
-            Timer current = timer = new Timer();
+            System.Windows.Forms.Timer current = timer = new System.Windows.Forms.Timer();
             current.Interval = 50;
             current.Tick += (sender, e) =>
             {
@@ -46,9 +48,28 @@ namespace EditorTests
                         form.Close();
                     }
                 }
-                else if (queue.Count > 0 && queue.Peek()())
+                else if (next < steps.Length && !posted)
                 {
-                    queue.Dequeue();
+                    // The step runs outside the timer, so that a message box it opens gets the
+                    // following steps from its own loop.
+                    posted = true;
+                    SynchronizationContext.Current.Post(state =>
+                    {
+                        int at = next++;
+                        posted = false;
+                        try
+                        {
+                            if (!steps[at]() && next == at + 1)
+                            {
+                                next = at;
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            Messages.Add("step failed: " + ex.Message);
+                            next = steps.Length;
+                        }
+                    }, null);
                 }
             };
             current.Start();
