@@ -12,6 +12,11 @@ namespace EditorTests
     {
         private readonly ComponentBase component = Ui.Load("hexvalues.xml");
 
+        public HexEditorTests()
+        {
+            Ui.Answer();
+        }
+
         private ValueProperty Property(string name)
         {
             return (ValueProperty)component.GetProperty(name);

@@ -16,6 +16,7 @@ namespace EditorTests
 
         public PlatformEditorFormTests()
         {
+            Ui.Answer();
             form = new PlatformEditorForm(component.GetProperty("plm:LED_PORT"));
             form.Show();
             Application.DoEvents();

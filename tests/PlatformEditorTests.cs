@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using Galmevan.BeeKit.CodeBaseAdaptation;
 using PlatformEditor;
@@ -12,6 +13,21 @@ namespace EditorTests
             return ((ValueProperty)component.GetProperty(name)).Value;
         }
 
+        /// <summary>A step that changes a pin, an amplifier and the antenna switch, then clicks the button.</summary>
+        private static Func<bool> EditAndClose(string button)
+        {
+            return () =>
+            {
+                PlatformEditorForm form = Ui.Shown<PlatformEditorForm>();
+                if (form == null) return false;
+                Ui.Get<ComboBox>(form, "comboBoxLedPin3").SelectedItem = "Pin 5";
+                Ui.Get<TextBox>(form, "textBoxEnablePowerAmplifier").Text = "PA_ON()";
+                Ui.Get<CheckBox>(form, "checkBoxExternalAntenna").Checked = false;
+                Ui.Get<Button>(form, button).PerformClick();
+                return true;
+            };
+        }
+
         [Fact]
         public void ExecuteWithOkSavesTheDialogValuesAndCancelChangesNothing()
         {
@@ -19,29 +35,11 @@ namespace EditorTests
             Galmevan.BeeKit.Windows.Forms.Editors.IPropertyEditor editor = new PlatformEditorClass.PlatformEditor();
             string before = component.Document.OuterXml;
 
-            Ui.Answer(() =>
-            {
-                PlatformEditorForm form = Ui.Shown<PlatformEditorForm>();
-                if (form == null) return false;
-                Ui.Get<ComboBox>(form, "comboBoxLedPin3").SelectedItem = "Pin 5";
-                Ui.Get<TextBox>(form, "textBoxEnablePowerAmplifier").Text = "PA_ON()";
-                Ui.Get<CheckBox>(form, "checkBoxExternalAntenna").Checked = false;
-                Ui.Get<Button>(form, "Cancel").PerformClick();
-                return true;
-            });
+            Ui.Answer(EditAndClose("Cancel"));
             Assert.False(editor.Execute(component.GetProperty("plm:LED_PORT")));
             Assert.Equal(before, component.Document.OuterXml);
 
-            Ui.Answer(() =>
-            {
-                PlatformEditorForm form = Ui.Shown<PlatformEditorForm>();
-                if (form == null) return false;
-                Ui.Get<ComboBox>(form, "comboBoxLedPin3").SelectedItem = "Pin 5";
-                Ui.Get<TextBox>(form, "textBoxEnablePowerAmplifier").Text = "PA_ON()";
-                Ui.Get<CheckBox>(form, "checkBoxExternalAntenna").Checked = false;
-                Ui.Get<Button>(form, "OK").PerformClick();
-                return true;
-            });
+            Ui.Answer(EditAndClose("OK"));
             Ui.Messages.Clear();
             bool ok = editor.Execute(component.GetProperty("plm:LED_PORT"));
             Assert.Equal(new string[0], Ui.Messages);

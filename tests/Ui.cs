@@ -15,7 +15,8 @@ namespace EditorTests
     /// <summary>
     /// Answers modal dialogs from inside a test: the steps run one after another on a UI timer
     /// while the dialog's loop runs, each repeated until it returns true. Whatever is still open
-    /// after the time limit is closed and recorded in Messages, so no test hangs.
+    /// after the time limit is closed and recorded in Messages, so no test hangs; a test that
+    /// shows a form without steps calls Answer() for that limit alone.
     /// </summary>
     internal static class Ui
     {
