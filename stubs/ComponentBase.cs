@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using Galmevan.BeeKit.Validation;
 
@@ -11,7 +12,6 @@ namespace Galmevan.BeeKit.CodeBaseAdaptation
     public class ComponentBase
     {
         private readonly List<ComponentPropertyBase> allProperties = new List<ComponentPropertyBase>();
-        private readonly List<ValueProperty> properties = new List<ValueProperty>();
 
         public ComponentBase(string path)
         {
@@ -31,9 +31,7 @@ namespace Galmevan.BeeKit.CodeBaseAdaptation
                 }
                 else
                 {
-                    ValueProperty valueProperty = new ValueProperty(this, element);
-                    properties.Add(valueProperty);
-                    allProperties.Add(valueProperty);
+                    allProperties.Add(new ValueProperty(this, element));
                 }
             }
         }
@@ -45,7 +43,7 @@ namespace Galmevan.BeeKit.CodeBaseAdaptation
         /// <summary>The value properties, in document order.</summary>
         public ReadOnlyCollection<ValueProperty> Properties
         {
-            get { return properties.AsReadOnly(); }
+            get { return allProperties.OfType<ValueProperty>().ToList().AsReadOnly(); }
         }
 
         /// <summary>The property whose element has this qualified name, or null.</summary>
@@ -74,9 +72,6 @@ namespace Galmevan.BeeKit.CodeBaseAdaptation
         public PropertyInvalidValueException(ReadOnlyCollection<ValidationErrorBaseType> errors)
             : base(errors.Count == 0 ? "Invalid value" : errors[0].Message)
         {
-            Errors = errors;
         }
-
-        public ReadOnlyCollection<ValidationErrorBaseType> Errors { get; private set; }
     }
 }

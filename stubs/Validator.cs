@@ -48,7 +48,7 @@ namespace Galmevan.BeeKit.Validation
                     settings.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
                 }
                 settings.ValidationEventHandler += (sender, e) => errors.Add(new ValidationErrorBaseType(e.Message));
-                XmlNode element = node is XmlAttribute ? ((XmlAttribute)node).OwnerElement : (node ?? document.DocumentElement);
+                XmlNode element = node is XmlAttribute ? ((XmlAttribute)node).OwnerElement : node;
                 using (XmlReader reader = XmlReader.Create(new XmlNodeReader(element), settings))
                 {
                     while (reader.Read())
