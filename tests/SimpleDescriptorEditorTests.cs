@@ -65,6 +65,7 @@ namespace EditorTests
                 Set("textBoxApplicationId", "0105");
                 Set("textBoxApplicationVersion", "A");
                 Set("textBoxApplicationName", "Dimmer");
+                Set("textBoxProfileId", "260");
                 Set("textBoxProfileName", "HA");
                 AddCluster("8", "Level", 1, true);
                 addedRow = Ui.Get<ListView>(form, "listViewClusters").Items.Cast<ListViewItem>().Last()
@@ -76,7 +77,7 @@ namespace EditorTests
             Assert.Equal(new[] { "8", "Level", "OUTPUT", "Mandatory" }, addedRow);
             Assert.Equal("10", Node("//temp:value").GetAttribute("endpointNumber"));
             XmlElement application = Node("//temp:application");
-            Assert.Equal(new[] { "261", "10", "Dimmer", "260", "HA" },
+            Assert.Equal(new[] { "261", "10", "Dimmer", "608", "HA" },
                 new[] { "appDevId", "appDevVer", "name", "profileid", "profileName" }.Select(application.GetAttribute));
             Assert.Equal("Output", Node("//temp:mandatory/temp:cluster[@id='8']").GetAttribute("type"));
         }
@@ -140,6 +141,25 @@ namespace EditorTests
             Assert.Equal(new[] { 3, 2 }, counts);
             Assert.Null(Node("//temp:cluster[@id='3']"));
             Assert.Equal(2, component.Document.GetElementsByTagName("temp:cluster").Count);
+        }
+
+        [Fact]
+        public void AClusterWithANewIdOrTypeIsRemovedAndFreesItsOldKey()
+        {
+            Assert.True(Execute(Do(() =>
+            {
+                Func<string, ListViewItem> row = name => Ui.Get<ListView>(form, "listViewClusters").Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == name);
+                ((SimpleDescriptionProperty_1_0.Cluster)row("Identify").Tag).Id = "4";
+                ((SimpleDescriptionProperty_1_0.Cluster)row("OnOff").Tag).Type = SimpleDescriptionProperty_1_0.Cluster.ClusterType.Output;
+                AddCluster("6", "OnOff client", 0, false);
+                row("Identify").Selected = true;
+                Click("buttonRemoveCluster");
+                Click("OK");
+            })));
+            Assert.Empty(Ui.Messages);
+            Assert.Null(Node("//temp:cluster[@name='Identify']"));
+            Assert.Equal("Output", Node("//temp:cluster[@name='OnOff']").GetAttribute("type"));
+            Assert.Equal("Input", Node("//temp:optional/temp:cluster[@id='6']").GetAttribute("type"));
         }
     }
 }

@@ -216,6 +216,19 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
             return result;
         }
 
+        /// <summary>
+        /// Moves a cluster to the key of its new id and type; a clash throws before anything changes.
+        /// </summary>
+        private void ChangeClusterKey(Cluster cluster, string id, Cluster.ClusterType clusterType)
+        {
+            string key = id + clusterType.ToString();
+            if (key != cluster.Id + cluster.Type.ToString())
+            {
+                _clusters.Add(key, cluster);
+                _clusters.Remove(cluster.Id + cluster.Type.ToString());
+            }
+        }
+
         private XmlElement OptionalClusterElement
         {
             get { return _optionalClusterElement; }
@@ -315,7 +328,7 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
 
         public String ApplicationId
         {
-            get { return _applicationIdAttribute.Value; }
+            get { return Convert.ToUInt16(_applicationIdAttribute.Value).ToString("X4"); }
             set
             {
                 ThrowOnIsReadOnly();
@@ -352,7 +365,7 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
 
         public String ApplicationVersion
         {
-            get { return _applicationVersionAttribute.Value; }
+            get { return Convert.ToUInt16(_applicationVersionAttribute.Value).ToString("X"); }
             set
             {
                 ThrowOnIsReadOnly();
@@ -440,7 +453,7 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
 
         public String ProfileId
         {
-            get { return _profileIdAttribute.Value; }
+            get { return Convert.ToUInt16(_profileIdAttribute.Value).ToString("X4"); }
             set
             {
                 ThrowOnIsReadOnly();
@@ -561,6 +574,7 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
                     _SimpleDescriptionProperty_1_0.ThrowOnIsReadOnly();
                     if (_idAttribute.Value != value.ToString())
                     {
+                        _SimpleDescriptionProperty_1_0.ChangeClusterKey(this, value.ToString(), Type);
                         _idAttribute.Value = value.ToString();
 
                         _SimpleDescriptionProperty_1_0.OnPropertyChanged("Id");
@@ -595,6 +609,7 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
                     string newValue = Enum.GetName(typeof(ClusterType), value);
                     if (_typeAttribute.Value != newValue)
                     {
+                        _SimpleDescriptionProperty_1_0.ChangeClusterKey(this, Id, value);
                         _typeAttribute.Value = newValue;
 
                         _SimpleDescriptionProperty_1_0.OnPropertyChanged("Type");

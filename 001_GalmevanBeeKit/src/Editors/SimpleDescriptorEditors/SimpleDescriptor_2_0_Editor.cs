@@ -14,10 +14,12 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
 
         public bool Execute(ComponentPropertyBase property)
         {
-            Form editorForm = new SimpleDescriptor_2_0_EditorForm(property);
-            // Only an OK dialog result counts as an accepted change; closing or cancelling returns
-            // false.
-            return editorForm.ShowDialog() == DialogResult.OK;
+            using (Form editorForm = new SimpleDescriptor_2_0_EditorForm(property))
+            {
+                // Only an OK dialog result counts as an accepted change; closing or cancelling returns
+                // false.
+                return editorForm.ShowDialog() == DialogResult.OK;
+            }
         }
     }
 }

@@ -54,18 +54,12 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
             this.comboBoxClusterDirection.SelectedIndex = 0;
 
             this.textBoxEndpointNumber.Text = this.simpleDescription.EndpointNumber;
-            // The id and version setters take hex, while their getters give the stored decimal.
-            this.textBoxApplicationId.Text = ToHex(this.simpleDescription.ApplicationId, "X4");
-            this.textBoxApplicationVersion.Text = ToHex(this.simpleDescription.ApplicationVersion, "X");
+            this.textBoxApplicationId.Text = this.simpleDescription.ApplicationId;
+            this.textBoxApplicationVersion.Text = this.simpleDescription.ApplicationVersion;
             this.textBoxApplicationName.Text = this.simpleDescription.ApplicationName;
-            this.textBoxProfileId.Text = ToHex(this.simpleDescription.ProfileId, "X4");
+            this.textBoxProfileId.Text = this.simpleDescription.ProfileId;
             this.textBoxProfileName.Text = this.simpleDescription.ProfileName;
             this.LoadClusters();
-        }
-
-        private static string ToHex(string decimalValue, string format)
-        {
-            return Convert.ToUInt16(decimalValue).ToString(format);
         }
 
         private void LoadClusters()
