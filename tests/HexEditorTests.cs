@@ -67,6 +67,10 @@ namespace EditorTests
                 Assert.True(Execute(new HexEditorLittleEndian(), name, null, "OK"));
                 Assert.Equal(before, Property(name).Value);
             }
+
+            Property("mShortAddress").Value = "256";
+            Assert.True(Execute(new HexEditorBigEndian(), "mShortAddress", null, "OK"));
+            Assert.Equal("256", Property("mShortAddress").Value);
         }
 
         private static char KeyPress(TextBox box, char key)

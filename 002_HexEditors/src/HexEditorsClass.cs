@@ -16,9 +16,11 @@ namespace HexEditors
 
         public bool Execute(ComponentPropertyBase property)
         {
-            Form editorForm = new HexEditorsForm(property, true);
-            // Only OK counts as a change. Cancel or closing the window returns false.
-            return editorForm.ShowDialog() == DialogResult.OK;
+            using (Form editorForm = new HexEditorsForm(property, true))
+            {
+                // Only OK counts as a change. Cancel or closing the window returns false.
+                return editorForm.ShowDialog() == DialogResult.OK;
+            }
         }
     }
 
@@ -34,9 +36,11 @@ namespace HexEditors
 
         public bool Execute(ComponentPropertyBase property)
         {
-            Form editorForm = new HexEditorsForm(property, false);
-            // Only OK counts as a change. Cancel or closing the window returns false.
-            return editorForm.ShowDialog() == DialogResult.OK;
+            using (Form editorForm = new HexEditorsForm(property, false))
+            {
+                // Only OK counts as a change. Cancel or closing the window returns false.
+                return editorForm.ShowDialog() == DialogResult.OK;
+            }
         }
     }
 }

@@ -48,24 +48,28 @@ namespace HexEditors
 					arrow2.Text = "LSB";
 				}
 				
-				float w1 = this.CreateGraphics().MeasureString(arrow1.Text, arrow1.Font).Width;
-				float w2 = this.CreateGraphics().MeasureString(arrow2.Text, arrow2.Font).Width;
+				Graphics graphics = this.CreateGraphics();
+				float w1 = graphics.MeasureString(arrow1.Text, arrow1.Font).Width;
+				float w2 = graphics.MeasureString(arrow2.Text, arrow2.Font).Width;
 				arrow1.Width = (int)(w1 + 2);
 				arrow2.Width = (int)(w2 + 2);
 				
 				if (this.parent == this) {
 					this.Text = this.Text + this.property.DisplayName;
 
-					float length = this.CreateGraphics().MeasureString(this.Text, SystemFonts.CaptionFont).Width;
+					float length = graphics.MeasureString(this.Text, SystemFonts.CaptionFont).Width;
 					length += SystemInformation.CaptionButtonSize.Width * 3;
 					length += SystemInformation.FrameBorderSize.Width * 2;
 					this.Width = (int)Math.Max(this.Width, length);
 				}
+				graphics.Dispose();
 				
 				string s = this.property.Value;
 				if (!s.StartsWith("0x")) {
 					int value = int.Parse(this.property.Value);
 					s = value.ToString("x2");
+					// An odd digit count gets a leading zero, so that every box holds a whole byte.
+					s = s.Length % 2 == 0 ? s : "0" + s;
 				}
 				else {
 					s = s.Replace("0x", "");
@@ -142,6 +146,7 @@ namespace HexEditors
 			if (!s.StartsWith("0x")) {
 				int value = int.Parse(this.property.ValueDefault);
 				s = value.ToString("x2");
+				s = s.Length % 2 == 0 ? s : "0" + s;
 			}
 			else {
 				s = s.Replace("0x", "");
