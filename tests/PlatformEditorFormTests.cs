@@ -146,6 +146,7 @@ namespace EditorTests
             Ui.Answer(Ui.AnswerFileDialog(file));
             Ui.Get<Button>(form, "buttonSaveSettings").PerformClick();
             Assert.True(File.Exists(file));
+            string savedFile = File.ReadAllText(file);
 
             Combo("comboBoxTransceiver").SelectedItem = "MC1321x";
             Combo("comboBoxLed5Port").SelectedItem = "Port G";
@@ -166,6 +167,13 @@ namespace EditorTests
             Ui.Get<Button>(form, "buttonLoadSettings").PerformClick();
             Assert.StartsWith("File Load Error: ", Ui.Messages.Single());
             Assert.Equal(saved, Snapshot());
+
+            Ui.Get<TextBox>(form, "textBoxGRegister").Text = "0x5Z";
+            Ui.Answer(Ui.AnswerFileDialog(file), Ui.DismissMessage("OK"), Ui.DismissMessage());
+            Ui.Get<Button>(form, "buttonSaveSettings").PerformClick();
+            Assert.StartsWith("File Save Error: ", Ui.Messages.Last());
+            Assert.Equal(savedFile, File.ReadAllText(file));
+            Ui.Get<TextBox>(form, "textBoxGRegister").Text = "0x5A";
             Combo("comboBoxLedPin1").SelectedItem = "Pin 6";
             form.OK_Click(form, EventArgs.Empty);
             Assert.Equal("64", Stored("plm:LED1_PIN"));

@@ -49,5 +49,34 @@ namespace EditorTests
             Assert.Equal("false", Value(component, "plm:UseExternalAntennaSwitch"));
             Assert.Equal("PTDD", Value(component, "plm:LED_PORT"));
         }
+
+        [Fact]
+        public void OkWithABadRegisterKeepsTheDialogOpenUntilItIsCorrected()
+        {
+            ComponentBase component = Ui.Load("platform.xml");
+            PlatformEditorForm form = null;
+            bool open = false;
+            Ui.Messages.Clear();
+            Ui.Answer(
+                () => (form = Ui.Shown<PlatformEditorForm>()) != null,
+                () =>
+                {
+                    Ui.Get<TextBox>(form, "textBoxARegister").Text = "0x1Z";
+                    Ui.Get<Button>(form, "OK").PerformClick();
+                    return true;
+                },
+                Ui.DismissMessage(),
+                () =>
+                {
+                    open = form.Visible;
+                    Ui.Get<TextBox>(form, "textBoxARegister").Text = "0x1F";
+                    Ui.Get<Button>(form, "OK").PerformClick();
+                    return true;
+                });
+            Assert.True(new PlatformEditorClass.PlatformEditor().Execute(component.GetProperty("plm:LED_PORT")));
+            Assert.Single(Ui.Messages);
+            Assert.True(open);
+            Assert.Equal("31", Value(component, "plm:gPTADValue_c"));
+        }
     }
 }

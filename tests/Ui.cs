@@ -84,15 +84,16 @@ namespace EditorTests
         /// <summary>The texts of the message boxes answered so far.</summary>
         public static readonly List<string> Messages = new List<string>();
 
-        /// <summary>A step that waits for a message box, records its text and closes it.</summary>
-        public static Func<bool> DismissMessage()
+        /// <summary>A step that waits for a message box, records its text and closes it, or clicks the button given.</summary>
+        public static Func<bool> DismissMessage(string button = null)
         {
             return () =>
             {
                 Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && MessageText(f) != null);
                 if (box == null) return false;
                 Messages.Add(MessageText(box));
-                box.Close();
+                if (button == null) box.Close();
+                else box.Controls.OfType<Button>().Single(b => b.Text == button).PerformClick();
                 return true;
             };
         }

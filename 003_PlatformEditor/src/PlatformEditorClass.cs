@@ -24,11 +24,13 @@ namespace PlatformEditor
 
             public bool Execute(ComponentPropertyBase property)
             {
-                PlatformEditorForm platformEditorForm = new PlatformEditorForm(property);
-                DialogResult result = platformEditorForm.ShowDialog();
+                using (PlatformEditorForm platformEditorForm = new PlatformEditorForm(property))
+                {
+                    DialogResult result = platformEditorForm.ShowDialog();
 
-                // Only OK counts as a change. Cancel or closing the window returns false.
-                return result == DialogResult.OK;
+                    // Only OK counts as a change. Cancel or closing the window returns false.
+                    return result == DialogResult.OK;
+                }
             }
 
             #endregion

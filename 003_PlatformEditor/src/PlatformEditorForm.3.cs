@@ -196,10 +196,10 @@ namespace PlatformEditor
 
         /// <summary>
         /// All form values are first gathered into properties and only then copied to the
-        /// component. A parse failure part way through therefore shows a message and writes nothing
-        /// to the component.
+        /// component. A parse failure part way through therefore shows a message, writes nothing
+        /// to the component and returns false.
         /// </summary>
-        private void saveXmlValues()
+        private bool saveXmlValues()
         {
             try
             {
@@ -297,7 +297,9 @@ namespace PlatformEditor
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message); 
+                return false;
             }
+            return true;
         }
 
         /// <summary>
@@ -513,22 +515,26 @@ namespace PlatformEditor
             {
                 if (s2.Substring(i, 2) == ",0")
                 {
-                    s1.Insert(i, ",");
+                    s1 = s1.Insert(i, ",");
                 }
                 if (s2.Substring(i, 2) == "0x")
                 {
-                    s1.Insert(i, "0x");
+                    s1 = s1.Insert(i, "0x");
                 }
             }
         }
 
         /// <summary>
-        /// The dialog closes even when saving failed; the failure only shows up as a message box.
+        /// When saving fails, the dialog stays open after the message box, so the value can be
+        /// corrected.
         /// </summary>
         public void OK_Click(object sender, EventArgs e)
         {
-            saveXmlValues();
-            this.Close();
+            if (saveXmlValues())
+            {
+                this.DialogResult = DialogResult.OK;
+                this.Close();
+            }
         }
 
         /// <summary>

@@ -14,7 +14,8 @@ namespace PlatformEditor
 	public partial class PlatformEditorForm : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// OK and Cancel close the dialog through DialogResult; OK also runs OK_Click.
+		/// Cancel closes the dialog through DialogResult. OK runs OK_Click, which sets
+		/// DialogResult.OK only when saving succeeds.
 		/// </summary>
 		private void InitializeComponent()
 		{
@@ -201,7 +202,6 @@ namespace PlatformEditor
 			// 
 			// OK
 			// 
-			this.OK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.OK.Dock = System.Windows.Forms.DockStyle.Right;
 			this.OK.Location = new System.Drawing.Point(825, 1);
 			this.OK.Name = "OK";

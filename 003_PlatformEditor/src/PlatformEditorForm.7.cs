@@ -165,12 +165,6 @@ namespace PlatformEditor
                 {
 					dialogDirectory = Path.GetDirectoryName(saveFileDialog1.FileName);
 
-                    // The existing file is deleted before writing. If buildXML then fails, the old
-                    // file is already gone.
-                    if (File.Exists(saveFileDialog1.FileName))
-                    {
-                        File.Delete(saveFileDialog1.FileName);
-                    }
                     buildXML(saveFileDialog1.FileName);
                 }
                 catch (Exception ex)
@@ -259,7 +253,12 @@ namespace PlatformEditor
             addParamAmplifier(textBoxDisablePowerAmplifier, "plm:DisablePA", xmlDoc);
             addParamAntennaSwitch(checkBoxExternalAntenna, "plm:UseExternalAntennaSwitch", xmlDoc);
 
-
+            // The existing file is deleted only once the whole document is built, so a value that
+            // fails to convert leaves the old file as it was.
+            if (File.Exists(fileName))
+            {
+                File.Delete(fileName);
+            }
             xmlDoc.Save(fileName);
         }
 
@@ -449,8 +448,8 @@ namespace PlatformEditor
         /// </summary>
         private string getSavedXMLValue(string tagName, XmlDocument document)
         {
-            // Matches on the qualified name. With no namespace declared, the saved "plm:X"
-            // elements are not found by the unprefixed local name.
+            // Matches on the qualified name. The "plm:X" elements that buildXML makes have no
+            // namespace, so they are saved without the prefix and found by the unprefixed name.
             XmlNodeList nodeList = document.GetElementsByTagName(tagName);
 
             if (nodeList.Count >= 1)
