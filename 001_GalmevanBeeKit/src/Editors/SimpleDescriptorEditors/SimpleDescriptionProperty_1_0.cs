@@ -221,11 +221,12 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
         /// </summary>
         private void ChangeClusterKey(Cluster cluster, string id, Cluster.ClusterType clusterType)
         {
+            string oldKey = cluster.Id + cluster.Type.ToString();
             string key = id + clusterType.ToString();
-            if (key != cluster.Id + cluster.Type.ToString())
+            if (key != oldKey)
             {
                 _clusters.Add(key, cluster);
-                _clusters.Remove(cluster.Id + cluster.Type.ToString());
+                _clusters.Remove(oldKey);
             }
         }
 
