@@ -55,10 +55,10 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
         {
             EndpointDescriptionElement = FindEndpointDescriptionElement(propertyElement, namespaceManager);
             EndpointDescriptionDefaultElement = XmlHelper.CloneElement(EndpointDescriptionElement);
-            UpdatePropertyMemebers();
+            UpdatePropertyMembers();
         }
 
-        private void UpdatePropertyMemebers()
+        private void UpdatePropertyMembers()
         {
             /// Endpoint description is the base one
             _endpointNumberAttribute = EndpointDescriptionElement.Attributes["endpointNumber"];
@@ -75,11 +75,11 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
 
             _mandatoryClusterElement = (XmlElement)applicationNode.SelectSingleNode("./temp:mandatory", formatNamespaceManager);
             _clusters.Clear();
-            foreach (XmlNode chileNode in MandatoryClusterElement.ChildNodes)
+            foreach (XmlNode childNode in MandatoryClusterElement.ChildNodes)
             {
-                if (chileNode.NodeType == XmlNodeType.Element)
+                if (childNode.NodeType == XmlNodeType.Element)
                 {
-                    AddLoadedCluster(_clusters, (XmlElement)chileNode, true);
+                    AddLoadedCluster(_clusters, (XmlElement)childNode, true);
                 }
             }
             
@@ -274,7 +274,7 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
             parentNode.RemoveChild(EndpointDescriptionElement);
             EndpointDescriptionElement = XmlHelper.CloneElement(EndpointDescriptionRestoreElement);
             parentNode.AppendChild(EndpointDescriptionElement);
-            UpdatePropertyMemebers();
+            UpdatePropertyMembers();
 
             OnPropertyChanged("EndpointDescriptionElement");
         }
@@ -507,7 +507,7 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
             private readonly XmlElement _clusterElement;
             private bool _isMandatory;
 
-            private readonly SimpleDescriptionProperty_1_0 _SimpleDescriptionProperty_1_0;
+            private readonly SimpleDescriptionProperty_1_0 _simpleDescriptionProperty;
 
             private XmlAttribute _idAttribute;
             private XmlAttribute _nameAttribute;
@@ -515,17 +515,17 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
             #endregion // Fields
 
             #region Constructors
-            internal Cluster(SimpleDescriptionProperty_1_0 SimpleDescriptionProperty_1_0, XmlElement clusterElement, bool isMandatory)
+            internal Cluster(SimpleDescriptionProperty_1_0 simpleDescriptionProperty, XmlElement clusterElement, bool isMandatory)
             {
-                _SimpleDescriptionProperty_1_0 = SimpleDescriptionProperty_1_0;
+                _simpleDescriptionProperty = simpleDescriptionProperty;
                 _clusterElement = clusterElement;
                 _isMandatory = isMandatory;
                 Deserialize();
             }
 
-            internal Cluster(SimpleDescriptionProperty_1_0 SimpleDescriptionProperty_1_0, string id, string name, ClusterType type, bool isMandatory)
+            internal Cluster(SimpleDescriptionProperty_1_0 simpleDescriptionProperty, string id, string name, ClusterType type, bool isMandatory)
             {
-                _SimpleDescriptionProperty_1_0 = SimpleDescriptionProperty_1_0;
+                _simpleDescriptionProperty = simpleDescriptionProperty;
                 _clusterElement = CreateClusterElement(id, name, type);
                 _isMandatory = isMandatory;
                 Deserialize();
@@ -533,9 +533,9 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
 
             private XmlElement CreateClusterElement(string id, string name, ClusterType type)
             {
-                XmlElement newCluster = _SimpleDescriptionProperty_1_0.EndpointDescriptionElement.OwnerDocument.CreateElement(
-                            _SimpleDescriptionProperty_1_0.EndpointDescriptionElement.Prefix + ":cluster",
-                            _SimpleDescriptionProperty_1_0.EndpointDescriptionElement.NamespaceURI);
+                XmlElement newCluster = _simpleDescriptionProperty.EndpointDescriptionElement.OwnerDocument.CreateElement(
+                            _simpleDescriptionProperty.EndpointDescriptionElement.Prefix + ":cluster",
+                            _simpleDescriptionProperty.EndpointDescriptionElement.NamespaceURI);
                 newCluster.SetAttribute(ClusterTypeText, Enum.GetName(typeof(ClusterType), type));
                 newCluster.SetAttribute(ClusterNameText, name);
                 newCluster.SetAttribute(ClusterIdText, id);
@@ -564,7 +564,7 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
 
             public SimpleDescriptionProperty_1_0 SimpleDescriptionProperty_1_0
             {
-                get { return _SimpleDescriptionProperty_1_0; }
+                get { return _simpleDescriptionProperty; }
             }
 
             public String Id
@@ -572,13 +572,13 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
 	            get { return _idAttribute.Value; }
 	            set 
                 {
-                    _SimpleDescriptionProperty_1_0.ThrowOnIsReadOnly();
+                    _simpleDescriptionProperty.ThrowOnIsReadOnly();
                     if (_idAttribute.Value != value.ToString())
                     {
-                        _SimpleDescriptionProperty_1_0.ChangeClusterKey(this, value.ToString(), Type);
+                        _simpleDescriptionProperty.ChangeClusterKey(this, value.ToString(), Type);
                         _idAttribute.Value = value.ToString();
 
-                        _SimpleDescriptionProperty_1_0.OnPropertyChanged("Id");
+                        _simpleDescriptionProperty.OnPropertyChanged("Id");
                     }
                 }
             }
@@ -588,12 +588,12 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
                 get { return _nameAttribute.Value; }
                 set
                 {
-                    _SimpleDescriptionProperty_1_0.ThrowOnIsReadOnly();
+                    _simpleDescriptionProperty.ThrowOnIsReadOnly();
                     if (_nameAttribute.Value != value)
                     {
                         _nameAttribute.Value = value;
 
-                        _SimpleDescriptionProperty_1_0.OnPropertyChanged("Name");
+                        _simpleDescriptionProperty.OnPropertyChanged("Name");
                     }
                 }
             }
@@ -606,14 +606,14 @@ namespace Galmevan.BeeKit.Editors.SimpleDescriptorEditors
                 }
                 set 
                 {
-                    _SimpleDescriptionProperty_1_0.ThrowOnIsReadOnly();
+                    _simpleDescriptionProperty.ThrowOnIsReadOnly();
                     string newValue = Enum.GetName(typeof(ClusterType), value);
                     if (_typeAttribute.Value != newValue)
                     {
-                        _SimpleDescriptionProperty_1_0.ChangeClusterKey(this, Id, value);
+                        _simpleDescriptionProperty.ChangeClusterKey(this, Id, value);
                         _typeAttribute.Value = newValue;
 
-                        _SimpleDescriptionProperty_1_0.OnPropertyChanged("Type");
+                        _simpleDescriptionProperty.OnPropertyChanged("Type");
                     }
                 }
             }

@@ -64,18 +64,18 @@ namespace Galmevan.BeeKit.Helpers.Xml
         //xml element cannot be cloned directly since it is possible 
         //that clone is called from validation event handler and exceptions
         //are raised in validator
-        public static XmlElement CloneElement(XmlElement ele)
+        public static XmlElement CloneElement(XmlElement element)
         {
-            XmlElement zbParams = (XmlElement)ele.CloneNode(true);
+            XmlElement clone = (XmlElement)element.CloneNode(true);
             try
             {
-                zbParams.OwnerDocument.Validate(new ValidationEventHandler(ValidationCallBack));
+                clone.OwnerDocument.Validate(new ValidationEventHandler(ValidationCallBack));
             }            
             catch(System.Exception)
             { 
             
             }
-            return zbParams;
+            return clone;
         }
     }
 }
