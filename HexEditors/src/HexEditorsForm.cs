@@ -197,10 +197,9 @@ namespace HexEditors
 		private void textBox_TextChanged(object sender, EventArgs e)
         {
             if ((sender as TextBox).TextLength == 2) {
-                IntPtr Handle = (sender as TextBox).Handle;
 				// Once two digits are in, a Tab keydown (WM_KEYDOWN, VK_TAB) is sent so focus
 				// moves on to the next box.
-				Message msg = Message.Create(Handle, 0x0100, (IntPtr)(0x09), IntPtr.Zero);
+				Message msg = Message.Create((sender as TextBox).Handle, 0x0100, (IntPtr)Keys.Tab, IntPtr.Zero);
                 (sender as TextBox).PreProcessMessage(ref msg);
             }
         }
@@ -210,34 +209,34 @@ namespace HexEditors
 		/// output position, that text is appended; each flag tells the current position only.
 		/// Example: "0x12,0x34" is rebuilt as "0x12,0x34", and "0x1AAA" as "0x1AAA".
 		/// </summary>
-		private void Format(ref string s1, string s2, ref bool b1, ref bool b2)
+		private void Format(ref string result, string storedValue, ref bool commaFollows, ref bool prefixFollows)
 		{			
-			b1 = s1.Length + 2 < s2.Length && s2.Substring(s1.Length,2) == ",0";
-			if (b1) {
-				s1 = s1 + ",";
+			commaFollows = result.Length + 2 < storedValue.Length && storedValue.Substring(result.Length,2) == ",0";
+			if (commaFollows) {
+				result = result + ",";
 			}
 			
-			b2 = s1.Length + 2 < s2.Length && s2.Substring(s1.Length,2) == "0x";
-			if (b2) {
-				s1 = s1 + "0x";
+			prefixFollows = result.Length + 2 < storedValue.Length && storedValue.Substring(result.Length,2) == "0x";
+			if (prefixFollows) {
+				result = result + "0x";
 			}
 		}
 		
 		public void OK_Click(object sender, EventArgs e)
 		{
-			string s1 = "";
-			bool b1 = false;
-			bool b2 = false;
+			string result = "";
+			bool commaFollows = false;
+			bool prefixFollows = false;
 			for (int i=1; i <= this.numitems; i++)
 			{
-				Format(ref s1,this.property.Value,ref b1,ref b2);
+				Format(ref result,this.property.Value,ref commaFollows,ref prefixFollows);
 				TextBox box = this.parent.Controls["textBox" + 
                       (this.littleendian ? (i) : (this.numitems - i+1) ).ToString("d")] as TextBox;
-				s1 = s1 + box.Text;
+				result = result + box.Text;
 			}
 			// Writes back a hex list or a decimal number, matching the stored form.
-			this.property.Value = this.property.Value.StartsWith("0x") ? s1 :
-			            int.Parse(s1,System.Globalization.NumberStyles.HexNumber).ToString("d");
+			this.property.Value = this.property.Value.StartsWith("0x") ? result :
+			            int.Parse(result,System.Globalization.NumberStyles.HexNumber).ToString("d");
 			if (this.parent == this)
 			{
 				this.Close();
