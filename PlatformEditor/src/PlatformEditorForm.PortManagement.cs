@@ -211,41 +211,41 @@ namespace PlatformEditor
             if (comboBox.Focused)
             {
                 if (comboBox.Name == "comboBoxLedPort")
-                    computeLedPorts2();
+                    releaseLedPreviousPort();
                 else if (comboBox.Name == "comboBoxLed5Port")
-                    computeLed5Ports2();
+                    releaseLed5PreviousPort();
                 else if (comboBox.Name == "comboBoxSwitchPort")
-                    computeSwitchPorts2();
+                    releaseSwitchPreviousPort();
                 else if (comboBox.Name == "comboBoxATTNPort")
-                    computeAttnPorts2();
+                    releaseAttnPreviousPort();
                 else if (comboBox.Name == "comboBoxResetPort")
-                    computeResetPorts2();
+                    releaseResetPreviousPort();
                 else if (comboBox.Name == "comboBoxRXTXPort")
-                    computeRXTXPorts2();
+                    releaseRXTXPreviousPort();
                 else if (comboBox.Name == "comboBoxGPIOPort1")
-                    computeGpio1Ports2();
+                    releaseGpio1PreviousPort();
                 else if (comboBox.Name == "comboBoxGPIOPort2")
-                    computeGpio2Ports2();
+                    releaseGpio2PreviousPort();
                 else if (comboBox.Name == "comboBoxSCI1RTSPort")
-                    computeSci1RtsPorts2();
+                    releaseSci1RtsPreviousPort();
                 else if (comboBox.Name == "comboBoxSCI1CTSPort")
-                    computeSci1CtsPorts2();
+                    releaseSci1CtsPreviousPort();
                 else if (comboBox.Name == "comboBoxSCI2RTSPort")
-                    computeSci2RtsPorts2();
+                    releaseSci2RtsPreviousPort();
                 else if (comboBox.Name == "comboBoxSCI2CTSPort")
-                    computeSci2CtsPorts2();
+                    releaseSci2CtsPreviousPort();
                 else if (comboBox.Name == "comboBoxAntennaPort")
-                    computeAntennaPorts2();
+                    releaseAntennaPreviousPort();
                 
                 // This runs after the old port's bits have been released, so it reads registers
                 // that no longer carry the previous assignment.
                 computePorts();
             }
 
-            // The previous selection is recorded only after the compute…Ports2 methods have run.
-            // Until then, Tag still names the port that was selected before this change, and those
-            // methods read it to release that port's bits. Moving this line above the dispatch
-            // would make them clear bits on the newly chosen port instead.
+            // The previous selection is recorded only after the release…PreviousPort methods have
+            // run. Until then, Tag still names the port that was selected before this change, and
+            // those methods read it to release that port's bits. Moving this line above the
+            // dispatch would make them clear bits on the newly chosen port instead.
             comboBox.Tag = comboBox.SelectedItem;
             #endregion
         }
@@ -277,7 +277,7 @@ namespace PlatformEditor
         /// read from Tag, not SelectedItem, and the value and direction bits of all four LED pins
         /// are cleared together. A mask of 0 leaves both registers unchanged.
         /// </summary>
-        private void computeLedPorts2()
+        private void releaseLedPreviousPort()
         {
             byte val = 0;
             byte dir = 0;
@@ -299,7 +299,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeSwitchPorts2()
+        private void releaseSwitchPreviousPort()
         {
             byte pull = 0;
             byte dir = 0;
@@ -319,7 +319,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeLed5Ports2()
+        private void releaseLed5PreviousPort()
         {
             byte val = 0;
             byte dir = 0;
@@ -339,7 +339,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeAttnPorts2()
+        private void releaseAttnPreviousPort()
         {
             byte val = 0;
             byte dir = 0;
@@ -360,10 +360,10 @@ namespace PlatformEditor
         }
 
         /// <summary>
-        /// Every Ports2 method only clears bits on the old port, even for signals whose assignment
-        /// sets them, such as reset, RX/TX and RTS.
+        /// Every release…PreviousPort method only clears bits on the old port, even for signals
+        /// whose assignment sets them, such as reset, RX/TX and RTS.
         /// </summary>
-        private void computeResetPorts2()
+        private void releaseResetPreviousPort()
         {
             byte val = 0;
             byte dir = 0;
@@ -383,7 +383,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeRXTXPorts2()
+        private void releaseRXTXPreviousPort()
         {
             byte val = 0;
             byte dir = 0;
@@ -403,7 +403,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeGpio1Ports2()
+        private void releaseGpio1PreviousPort()
         {
             byte val = 0;
             byte dir = 0;
@@ -424,7 +424,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeGpio2Ports2()
+        private void releaseGpio2PreviousPort()
         {
             byte val = 0;
             byte dir = 0;
@@ -444,7 +444,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeAntennaPorts2()
+        private void releaseAntennaPreviousPort()
         {
             byte val = 0;
             byte dir = 0;
@@ -468,7 +468,7 @@ namespace PlatformEditor
         /// Only the direction bit is released for SCI pins, which matches the only register their
         /// assignment touches.
         /// </summary>
-        private void computeSci1RtsPorts2()
+        private void releaseSci1RtsPreviousPort()
         {
             byte dir = 0;
 
@@ -483,7 +483,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeSci2RtsPorts2()
+        private void releaseSci2RtsPreviousPort()
         {
             byte dir = 0;
 
@@ -498,7 +498,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeSci1CtsPorts2()
+        private void releaseSci1CtsPreviousPort()
         {
             byte dir = 0;
 
@@ -513,7 +513,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeSci2CtsPorts2()
+        private void releaseSci2CtsPreviousPort()
         {
             byte dir = 0;
 
@@ -537,31 +537,31 @@ namespace PlatformEditor
             // be excluded from the first test and handled by its own branch. The SCI names are
             // compared exactly rather than with Contains.
             if (comboBox.Name.Contains("LedPin") && !comboBox.Name.Contains("LedPin5"))
-                computeLedPorts3();
+                releaseLedPreviousPins();
             else if (comboBox.Name.Contains("LedPin5"))
-                computeLed5Ports3();
+                releaseLed5PreviousPins();
             else if (comboBox.Name.Contains("Switch"))
-                computeSwitchPorts3();
+                releaseSwitchPreviousPins();
             else if (comboBox.Name.Contains("ATTN"))
-                computeAttnPorts3();
+                releaseAttnPreviousPins();
             else if (comboBox.Name.Contains("Reset"))
-                computeResetPorts3();
+                releaseResetPreviousPins();
             else if (comboBox.Name.Contains("RXTX"))
-                computeRXTXPorts3();
+                releaseRXTXPreviousPins();
             else if (comboBox.Name.Contains("comboBoxGPIOPin1"))
-                computeGpio1Ports3();
+                releaseGpio1PreviousPins();
             else if (comboBox.Name.Contains("comboBoxGPIOPin2"))
-                computeGpio2Ports3();
+                releaseGpio2PreviousPins();
             else if (comboBox.Name == "comboBoxSCI1RTSPin")
-                computeSci1RtsPorts3();
+                releaseSci1RtsPreviousPins();
             else if (comboBox.Name == "comboBoxSCI1CTSPin")
-                computeSci1CtsPorts3();
+                releaseSci1CtsPreviousPins();
             else if (comboBox.Name == "comboBoxSCI2RTSPin")
-                computeSci2RtsPorts3();
+                releaseSci2RtsPreviousPins();
             else if (comboBox.Name == "comboBoxSCI2CTSPin")
-                computeSci2CtsPorts3();
+                releaseSci2CtsPreviousPins();
             else if (comboBox.Name.Contains("Antenna"))
-                computeAntennaPorts3();
+                releaseAntennaPreviousPins();
 
             computePorts();
             #endregion
@@ -621,7 +621,7 @@ namespace PlatformEditor
         /// direction bits are cleared. The mask comes from comboBoxLedPin1.Tag alone. That is
         /// enough because the pin handler stores the same combined mask in all four LED pin Tags.
         /// </summary>
-        private void computeLedPorts3()
+        private void releaseLedPreviousPins()
         {
             byte val = 0;
             byte dir = 0;
@@ -630,7 +630,7 @@ namespace PlatformEditor
             GroupBox portBox = null;
 
             // Tag holds the pin mask from before this change, because the pin handler refreshes
-            // Tags only after the compute…Ports3 call. This clears the old pins' bits on the
+            // Tags only after the release…PreviousPins call. This clears the old pins' bits on the
             // currently selected port. The cast needs Tag to already hold a boxed byte. An unset
             // (null) Tag or a value of any other type throws here.
             pin = (byte)comboBoxLedPin1.Tag;
@@ -645,7 +645,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeSwitchPorts3()
+        private void releaseSwitchPreviousPins()
         {
             byte pull = 0;
             byte dir = 0;
@@ -667,7 +667,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeLed5Ports3()
+        private void releaseLed5PreviousPins()
         {
             byte val = 0;
             byte dir = 0;
@@ -688,7 +688,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeAttnPorts3()
+        private void releaseAttnPreviousPins()
         {
             byte val = 0;
             byte dir = 0;
@@ -708,7 +708,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeResetPorts3()
+        private void releaseResetPreviousPins()
         {
             byte val = 0;
             byte dir = 0;
@@ -728,7 +728,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeRXTXPorts3()
+        private void releaseRXTXPreviousPins()
         {
             byte val = 0;
             byte dir = 0;
@@ -748,7 +748,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeGpio1Ports3()
+        private void releaseGpio1PreviousPins()
         {
             byte val = 0;
             byte dir = 0;
@@ -768,7 +768,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeGpio2Ports3()
+        private void releaseGpio2PreviousPins()
         {
             byte val = 0;
             byte dir = 0;
@@ -788,7 +788,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeAntennaPorts3()
+        private void releaseAntennaPreviousPins()
         {
             byte val = 0;
             byte dir = 0;
@@ -808,7 +808,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeSci1RtsPorts3()
+        private void releaseSci1RtsPreviousPins()
         {
             byte dir = 0;
 
@@ -825,7 +825,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeSci2RtsPorts3()
+        private void releaseSci2RtsPreviousPins()
         {
             byte dir = 0;
 
@@ -840,7 +840,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeSci1CtsPorts3()
+        private void releaseSci1CtsPreviousPins()
         {
             byte dir = 0;
 
@@ -855,7 +855,7 @@ namespace PlatformEditor
             findPortDataDirection(portBox).Text = chooseSelectedRegister(dir.ToString());
         }
 
-        private void computeSci2CtsPorts3()
+        private void releaseSci2CtsPreviousPins()
         {
             byte dir = 0;
 
