@@ -271,11 +271,10 @@ namespace PlatformEditor
         }
         private void textBox_Enter(object sender, EventArgs e)
         {
-            TextBox t = sender as TextBox;
             // Each register and amplifier text box records its text when it gains focus, in one
             // shared field. The Leave handler can then compare against it or restore it. Only one
             // box has focus at a time, so a single field is enough.
-            oldTextBoxText = t.Text;
+            oldTextBoxText = (sender as TextBox).Text;
 
         }
         /// <summary>

@@ -75,9 +75,9 @@ namespace PlatformEditor
         /// "comboBoxGPIOPort1"), must belong to a ComboBox, or the cast throws. Any non-ComboBox
         /// that does not match must be a TextBox.
         /// </summary>
-        private void addParam(Control control, string xmlString, XmlDocument document)
+        private void addParam(Control control, string elementName, XmlDocument document)
         {
-            XmlNode mParam = document.CreateElement(xmlString);
+            XmlNode mParam = document.CreateElement(elementName);
 
             // Substring(0, Length - 1) drops the last character, so "...Port1" and "...Pin2" match
             // as well. A name of length zero would throw here.
@@ -117,9 +117,9 @@ namespace PlatformEditor
         /// Amplifier fields are stored as trimmed raw text with no formatting, so any text
         /// round-trips unchanged.
         /// </summary>
-        private void addParamAmplifier(TextBox textBox, string xmlString, XmlDocument document)
+        private void addParamAmplifier(TextBox textBox, string elementName, XmlDocument document)
         {
-            XmlNode mParam = document.CreateElement(xmlString);
+            XmlNode mParam = document.CreateElement(elementName);
             mParam.InnerText = textBox.Text.Trim();
 
             XmlNode root = document.DocumentElement;
@@ -266,10 +266,10 @@ namespace PlatformEditor
         /// Stored as the literal strings "true" and "false", which are the only values the loader
         /// accepts.
         /// </summary>
-        private void addParamAntennaSwitch(CheckBox checkBoxExternalAntenna, string xmlString, XmlDocument document)
+        private void addParamAntennaSwitch(CheckBox checkBoxExternalAntenna, string elementName, XmlDocument document)
         {
 
-            XmlNode mParam = document.CreateElement(xmlString);
+            XmlNode mParam = document.CreateElement(elementName);
 
             if (checkBoxExternalAntenna.Checked)
             {
@@ -361,13 +361,13 @@ namespace PlatformEditor
             updateFormElementAmplifier(textBoxEnablePowerAmplifier, "EnablePA", doc);
             updateFormElementAmplifier(textBoxDisableLowNoiseAmplifier, "DisableLNA", doc);
             updateFormElementAmplifier(textBoxDisablePowerAmplifier, "DisablePA", doc);
-            updateFormElementAntenaSwitch(checkBoxExternalAntenna, "UseExternalAntennaSwitch", doc);
+            updateFormElementAntennaSwitch(checkBoxExternalAntenna, "UseExternalAntennaSwitch", doc);
         }
 
         /// <summary>
         /// Any other value, including a missing tag (""), leaves the checkbox unchanged.
         /// </summary>
-        private void updateFormElementAntenaSwitch(CheckBox checkBoxExternalAntenna, string tagName, XmlDocument document)
+        private void updateFormElementAntennaSwitch(CheckBox checkBoxExternalAntenna, string tagName, XmlDocument document)
         {
             string savedXMLValue = getSavedXMLValue(tagName, document);
             if (savedXMLValue == "true")

@@ -108,7 +108,7 @@ namespace PlatformEditor
         /// saved as "27". Empty or non-hex text makes UInt32.Parse throw, and saveXmlValues catches
         /// it.
         /// </summary>
-        private void saveRegister(TextBox textBox, string value)
+        private void saveRegister(TextBox textBox, string propertyName)
         {
             string textBoxValue = textBox.Text;
 
@@ -123,29 +123,28 @@ namespace PlatformEditor
                 textBoxValue = textBoxValue.Trim().Replace("0X", "");
             }
 
-            NumberStyles hexNumber = NumberStyles.HexNumber;
-            UInt32 reg = UInt32.Parse(textBoxValue, hexNumber);
-            properties[value] = reg.ToString();
+            UInt32 reg = UInt32.Parse(textBoxValue, NumberStyles.HexNumber);
+            properties[propertyName] = reg.ToString();
         }
 
         /// <summary>
         /// Amplifier text is stored as typed, apart from surrounding whitespace.
         /// </summary>
-        private void saveTextBox(TextBox textBox, string value)
+        private void saveTextBox(TextBox textBox, string propertyName)
         {
-            properties[value] = textBox.Text.Trim();
+            properties[propertyName] = textBox.Text.Trim();
         }
 
         /// <summary>
         /// Stores the chosen pin as a bit mask: "Pin 3" becomes 1 &lt;&lt; 3 = 8. "N/A" is stored
         /// as 0, meaning no pin.
         /// </summary>
-        private void saveSelectedPin(ComboBox comboBox, string value)
+        private void saveSelectedPin(ComboBox comboBox, string propertyName)
         {
             string selectedPin = comboBox.SelectedItem as string;
             if (selectedPin == "N/A")
             {
-                properties[value] = "0";
+                properties[propertyName] = "0";
                 return;
             }
 
@@ -156,19 +155,19 @@ namespace PlatformEditor
             int iPin = Int32.Parse(strPin);
             byte pin = 1;
             pin = (byte)(pin << iPin);
-            properties[value] = pin.ToString();
+            properties[propertyName] = pin.ToString();
         }
 
         /// <summary>
         /// "Port C" is stored as "PTCD". chooseSelectedPort later reads the letter back from index
         /// 2 of that text.
         /// </summary>
-        private void saveSelectedPort(ComboBox comboBox, string value)
+        private void saveSelectedPort(ComboBox comboBox, string propertyName)
         {
             string comboPort = comboBox.SelectedItem as string;
             // With no selection, comboPort is null and this line throws.
             string strPort = comboPort.Substring(comboPort.Length - 1, 1).ToUpper();
-            properties[value] = "PT" + strPort + "D";
+            properties[propertyName] = "PT" + strPort + "D";
         }
 
         /// <summary>
@@ -189,9 +188,7 @@ namespace PlatformEditor
                 textBoxValue = textBoxValue.Trim().Replace("0X", "");
             }
 
-            NumberStyles hexNumber = NumberStyles.HexNumber;
-            uint dummyInt = UInt32.Parse(textBoxValue, hexNumber);
-            return dummyInt.ToString();
+            return UInt32.Parse(textBoxValue, NumberStyles.HexNumber).ToString();
         }
 
         /// <summary>
@@ -376,8 +373,7 @@ namespace PlatformEditor
                 // forms go through the same hex parse below.
                 xmlValue = (Int32.Parse(xmlValue.Trim())).ToString("X2");
             }
-            NumberStyles hexNumber = NumberStyles.HexNumber;
-            UInt32 intValue = UInt32.Parse(xmlValue, hexNumber);
+            UInt32 intValue = UInt32.Parse(xmlValue, NumberStyles.HexNumber);
             // A zero mask selects "N/A" only if the combo offers it. Otherwise pin stays -1, no
             // item ends in "-1", and null is returned.
             if (intValue == 0)
@@ -509,17 +505,17 @@ namespace PlatformEditor
             }
         }
 
-        private void Format(ref string s1, string s2, ref bool b1, ref bool b2)
+        private void Format(ref string result, string storedValue, ref bool commaFollows, ref bool prefixFollows)
         {
-            for (int i = 0; i < s2.Length - 1; i++)
+            for (int i = 0; i < storedValue.Length - 1; i++)
             {
-                if (s2.Substring(i, 2) == ",0")
+                if (storedValue.Substring(i, 2) == ",0")
                 {
-                    s1 = s1.Insert(i, ",");
+                    result = result.Insert(i, ",");
                 }
-                if (s2.Substring(i, 2) == "0x")
+                if (storedValue.Substring(i, 2) == "0x")
                 {
-                    s1 = s1.Insert(i, "0x");
+                    result = result.Insert(i, "0x");
                 }
             }
         }
@@ -768,8 +764,7 @@ namespace PlatformEditor
                                 byte.Parse(getSelectedPin(comboBoxSwitchPin2)) |
                                 byte.Parse(getSelectedPin(comboBoxSwitchPin3)) |
                                 byte.Parse(getSelectedPin(comboBoxSwitchPin4)));
-            ComboBox comboBoxSwitchPortTemp = comboBoxSwitchPort;
-            switchGroupBox = findPortGroupBox((comboBoxSwitchPortTemp.SelectedItem as string).Substring((comboBoxSwitchPortTemp.SelectedItem as string).Length - 1, 1));
+            switchGroupBox = findPortGroupBox((comboBoxSwitchPort.SelectedItem as string).Substring((comboBoxSwitchPort.SelectedItem as string).Length - 1, 1));
             switchReg = byte.Parse(getRegister(findPortPullUp(switchGroupBox)));
             switchReg |= switchPins;
             findPortPullUp(switchGroupBox).Text = chooseSelectedRegister(switchReg.ToString());
@@ -786,8 +781,7 @@ namespace PlatformEditor
             byte ledPins = 0;
             GroupBox ledGroupBox = null;
             ledPins = byte.Parse(getSelectedPin(comboBoxLedPin5));
-            ComboBox comboBoxLed5PortTemp = comboBoxLed5Port;
-            ledGroupBox = findPortGroupBox((comboBoxLed5PortTemp.SelectedItem as string).Substring((comboBoxLed5PortTemp.SelectedItem as string).Length - 1, 1));
+            ledGroupBox = findPortGroupBox((comboBoxLed5Port.SelectedItem as string).Substring((comboBoxLed5Port.SelectedItem as string).Length - 1, 1));
             ledReg = byte.Parse(getRegister(findPortReg(ledGroupBox)));
             ledReg |= ledPins;
             findPortReg(ledGroupBox).Text = chooseSelectedRegister(ledReg.ToString());
@@ -807,8 +801,7 @@ namespace PlatformEditor
             byte attnPins = 0;
             GroupBox attnGroupBox = null;
             attnPins = byte.Parse(getSelectedPin(comboBoxATTNPin));
-            ComboBox comboBoxAtnPortTemp = comboBoxATTNPort;
-            attnGroupBox = findPortGroupBox((comboBoxAtnPortTemp.SelectedItem as string).Substring((comboBoxAtnPortTemp.SelectedItem as string).Length - 1, 1));
+            attnGroupBox = findPortGroupBox((comboBoxATTNPort.SelectedItem as string).Substring((comboBoxATTNPort.SelectedItem as string).Length - 1, 1));
             attnReg = byte.Parse(getRegister(findPortReg(attnGroupBox)));
             attnReg &= (byte)~attnPins;
             findPortReg(attnGroupBox).Text = chooseSelectedRegister(attnReg.ToString());

@@ -288,11 +288,11 @@ namespace PlatformEditor
             comboBoxTransceiver.Items.Add("MC1321x");
             comboBoxTransceiver.Items.Add("MC1319x");
 
-            if ((String)properties["plm:gUserTransceiverType_d"] == "MC1321x")
+            if (properties["plm:gUserTransceiverType_d"] == "MC1321x")
             {
                 comboBoxTransceiver.SelectedItem = "MC1321x";
             }
-            else if ((String)properties["plm:gUserTransceiverType_d"] == "MC1319x")
+            else if (properties["plm:gUserTransceiverType_d"] == "MC1319x")
             {
                 comboBoxTransceiver.SelectedItem = "MC1319x";
             }
